@@ -29,6 +29,7 @@ public class PlaySceneBackButtonManager : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
+            _raceManager.PauseRace();
         }
     }
 }

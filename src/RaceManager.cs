@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
@@ -34,6 +35,7 @@ public class RaceManager : MonoBehaviour
 	private void Awake()
 	{
 		_timeOutService.TimeOut += OnTimeOut;		
+		_raceParticipationManager.Recruited += OnRecruited;
 	}
 
 
@@ -46,12 +48,20 @@ public class RaceManager : MonoBehaviour
 	private void OnDestroy()
 	{
 		_timeOutService.TimeOut -= OnTimeOut;
+		_raceParticipationManager.Recruited -= OnRecruited;
 	}
 
 
 
 	private void OnTimeOut(){
 		TimeoutRace();
+	}
+
+
+
+	private void OnRecruited(IRaceParticipant player, List<IRaceParticipant> replayers){
+		if(_isDebug){Debug.Log( _className + "Participants Recruited: " + replayers.Count );}
+		if(ParticipantsRecruited != null){ ParticipantsRecruited(); }
 	}
 
 
@@ -63,6 +73,7 @@ public class RaceManager : MonoBehaviour
 		// The info panel event is raised before RaceOpen, so panel listeners run first.
 		ShowRaceInfoPanel();
 		if(RaceOpen != null){ RaceOpen(); }
+		_raceParticipationManager.Recruit();
 	}
 
 

@@ -6,6 +6,7 @@ using DG.Tweening;
 using Com.Mod.Io;
 using Com.Mod.ThumbRun.Analytics.Application;
 using Com.Mod.ThumbRun.CharacterManagement.Application;
+using Com.Mod.ThumbRun.Misc.Application;
 using Com.Mod.ThumbRun.User.Application;
 
 /// <summary>
@@ -79,6 +80,7 @@ public class RaceParticipationManager : MonoBehaviour
             Destroy(replayer.gameObject);
         }
         _replayerList.Clear();
+        _matchedPlayerCount = 0;
 
         _participantDataList.Clear();
 
@@ -283,6 +285,7 @@ public class RaceParticipationManager : MonoBehaviour
     /// recordings. Gold and the podium streak decide whether a fast local opponent is added.
     /// </summary>
     void OnMatchFound(string wwwText) {
+        _serverMessenger.Found -= OnMatchFound;
         JsonData jsonData = JsonMapper.ToObject(wwwText);
         int rankingCount = 0;
         int continueCount = _analyticsService.GetSuccessionRankingCount();
@@ -407,8 +410,8 @@ public class RaceParticipationManager : MonoBehaviour
 
 
     void AddComPlayers(int comPlayerCount, bool isFast = false){
-        fastReplayDataId.Sort( (int a, int b) => { return 1 - 2 * UnityEngine.Random.Range(0, 1); });
-        normalReplayDataId.Sort( (int a, int b) => { return 1 - 2 * UnityEngine.Random.Range(0, 1); });
+        fastReplayDataId.Sort( (int a, int b) => { return 1 - 2 * UnityEngine.Random.Range(0, 2); });
+        normalReplayDataId.Sort( (int a, int b) => { return 1 - 2 * UnityEngine.Random.Range(0, 2); });
 
         // comPlayerCount must not exceed the pool size for the chosen kind: 6 fast or 5 normal.
         for (int i = 0; i < comPlayerCount; i++){

@@ -15,9 +15,9 @@ public class ReplayData {
 
 
     /// <summary>
-    /// Declared without override, so this runs only when called through a ReplayData reference.
+    /// The summary, also when the data is logged or joined to a string.
     /// </summary>
-    public string ToString(){
+    public override string ToString(){
         string value = "< Replay Data >" + "\n";
         value += "stateHash count: " + stateHash.Count + " " + "\n";
         value += "trailPosition count: " + trailPosition.Count + " " + "\n";

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A racer's model, beside its SkinnedMeshRenderer.
+/// </summary>
+public class Character : MonoBehaviour
+{
+    public Texture tex;
+    public Material tintMaterial;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CheckPointManager : MonoBehaviour
+{
+    public GameObject startPoint;
+}

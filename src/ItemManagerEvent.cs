@@ -1,0 +1,4 @@
+public class ItemManagerEvent
+{
+    public delegate void ItemManagerEventHandler(int itemId);
+}

@@ -1,0 +1,5 @@
+public class RaceEvent
+{
+    public delegate void RaceEventHandler();
+    public delegate void RaceRoundEventHandler(int currentLap);
+}

@@ -1,0 +1,7 @@
+namespace Com.Mod.ThumbRun.Misc.Application
+{
+    public class RaceMode
+    {
+        public enum mode { SINGLE, MULTI }
+    }
+}
