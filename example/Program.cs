@@ -17,7 +17,7 @@ using UnityEngine;
 
 public static class Program
 {
-    private static readonly Dictionary<string, GameObject> _objects = new Dictionary<string, GameObject>();
+    public static readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 
     public static int Main(string[] args)
     {
@@ -98,12 +98,12 @@ public static class Program
     // Calls a public method on the object's component that has it, as a button wired in a scene does.
     static void Call(string objectName, string methodName, string[] args)
     {
-        if (!_objects.ContainsKey(objectName))
+        if (!objects.ContainsKey(objectName))
         {
-            Console.WriteLine("unknown object: " + objectName + " (objects: " + string.Join(", ", _objects.Keys) + ")");
+            Console.WriteLine("unknown object: " + objectName + " (objects: " + string.Join(", ", objects.Keys) + ")");
             return;
         }
-        foreach (MonoBehaviour component in _objects[objectName].GetComponents<MonoBehaviour>())
+        foreach (MonoBehaviour component in objects[objectName].GetComponents<MonoBehaviour>())
         {
             MethodInfo method = component.GetType().GetMethods()
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
@@ -133,7 +133,7 @@ public static class Program
     {
         GameObject gameObject = new GameObject(name);
         if (tag != null) { gameObject.tag = tag; }
-        _objects[name] = gameObject;
+        objects[name] = gameObject;
         return gameObject;
     }
 
@@ -164,7 +164,7 @@ public static class Program
         Add<BgmManager>(bgm, "_bgmList", clips, "_audioSource", audioSource);
     }
 
-    static void BuildLobby()
+    public static void BuildLobby()
     {
         Add<GameManager>(Add("game", "GameManager"));
         BuildServices();
@@ -178,7 +178,7 @@ public static class Program
         Add<ProfileFirework>(Add("firework"), "_fireParticleList", new List<GameObject>());
     }
 
-    static void BuildPlay()
+    public static void BuildPlay()
     {
         Add<GameManager>(Add("game", "GameManager"), "isRecordMode", false);
         BuildServices();
@@ -209,7 +209,7 @@ public static class Program
             "_terrainManager", terrainManager,
             "_serverMessenger", Add<ServerMessenger>(Add("server"), "_serverUrl", serverUrl),
             "_dummyPlayerData", Add<DummyRacePlayDataCreator>(Add("dummyData")),
-            "_userService", _objects["user"].GetComponent<UserService>());
+            "_userService", objects["user"].GetComponent<UserService>());
         Add<ItemManager>(player, "_playerManager", playerManager, "_raceParticipationManager", participants.GetComponent<RaceParticipationManager>());
 
         GameObject race = Add("race", "RaceManager");
