@@ -147,6 +147,19 @@ public class OnlineTests : SceneTest
     }
 
     [Fact]
+    public void LocalRecordingsAreDrawnInShuffledOrder()
+    {
+        HashSet<float> firstRecords = new HashSet<float>();
+        for (int race = 0; race < 16; race++)
+        {
+            if (race > 0) { Get<RaceParticipationManager>("participants").Recruit(); }
+            firstRecords.Add(Recruit(Player("A"), Player("B"), Player("C"), Player("D"))[0].record);
+        }
+
+        Assert.True(firstRecords.Count > 1);
+    }
+
+    [Fact]
     public void FailedRequestIsLoggedAndRecruitsNobody()
     {
         _listener.Stop();
