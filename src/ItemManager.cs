@@ -153,10 +153,11 @@ public class ItemManager : MonoBehaviour
                 bomb.SetAdditionalPower(_bombAdditionalPower);
             }
 
-            // 함정 아이템의 경우, 추가된 경보 시간과 추가된 공격력을 설정한다.
+            // 함정 아이템의 경우, 추가된 크기, 경보 시간과 공격력을 설정한다.
             else if (item.id == 6)
             {
                 Trap trap = (Trap)item;
+                trap.SetAdditionalSize(_trapAdditionalSize);
                 trap.SetAdditionalPreTime(_trapAdditionalPreTime);
                 trap.SetAdditionalPower(_trapAdditionalPower);
             }
@@ -202,7 +203,10 @@ public class ItemManager : MonoBehaviour
         }
 
         // 현재 아이템을 파괴한다.
-        Destroy((MonoBehaviour)_currentItem);
+        if (_currentItem != null)
+        {
+            Destroy(((MonoBehaviour)_currentItem).gameObject);
+        }
         _currentItem = null;
         _currentItemID = -1;
     }

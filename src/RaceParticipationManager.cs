@@ -77,6 +77,7 @@ public class RaceParticipationManager : MonoBehaviour
 
     void ClearParticipants(){
         foreach(Replayer replayer in _replayerList){
+            Destroy(replayer.GetCharacter().tintMaterial);
             Destroy(replayer.gameObject);
         }
         _replayerList.Clear();
@@ -145,7 +146,7 @@ public class RaceParticipationManager : MonoBehaviour
                 string recordText = Norrivo.Utils.Format.ConvertDigit( recordList[0].ToString(), 2, "0", "front" )               
                                     + "."
                                     + Norrivo.Utils.Format.ConvertDigit( recordList[1].ToString(), 3, "0", "front" );
-                record = float.Parse( recordText );
+                record = float.Parse( recordText, System.Globalization.CultureInfo.InvariantCulture );
             }
 
             Debug.Log ( "----------------- record: " + record.ToString() );
@@ -223,7 +224,7 @@ public class RaceParticipationManager : MonoBehaviour
                 string recordText = Norrivo.Utils.Format.ConvertDigit( recordList[0].ToString(), 2, "0", "front" )               
                                     + "."
                                     + Norrivo.Utils.Format.ConvertDigit( recordList[1].ToString(), 3, "0", "front" );
-                record = float.Parse( recordText );
+                record = float.Parse( recordText, System.Globalization.CultureInfo.InvariantCulture );
             }
 
             ParticipantData participantData = new ParticipantData(record);
@@ -274,6 +275,7 @@ public class RaceParticipationManager : MonoBehaviour
     {
         StageData stageData = StageDataManager.instance.GetStageDataByID( RaceModeInfo.stageId );      
 
+        _serverMessenger.Found -= OnMatchFound;
         _serverMessenger.Found += OnMatchFound;
         _serverMessenger.RequestMatchingData("ReplayData_" + stageData.id + "_" + stageData.replayDataVer,
                                             5);
@@ -360,7 +362,7 @@ public class RaceParticipationManager : MonoBehaviour
                 string recordText = Norrivo.Utils.Format.ConvertDigit( recordList[0].ToString(), 2, "0", "front" )               
                                     + "."
                                     + Norrivo.Utils.Format.ConvertDigit( recordList[1].ToString(), 3, "0", "front" );
-                record = float.Parse( recordText );
+                record = float.Parse( recordText, System.Globalization.CultureInfo.InvariantCulture );
             }
 
             ParticipantData participantData = new ParticipantData(record);
@@ -452,7 +454,7 @@ public class RaceParticipationManager : MonoBehaviour
                 string recordText = Norrivo.Utils.Format.ConvertDigit( recordList[0].ToString(), 2, "0", "front" )               
                                     + "."
                                     + Norrivo.Utils.Format.ConvertDigit( recordList[1].ToString(), 3, "0", "front" );
-                record = float.Parse( recordText );
+                record = float.Parse( recordText, System.Globalization.CultureInfo.InvariantCulture );
             }
 
             ParticipantData participantData = new ParticipantData(record);
@@ -636,6 +638,7 @@ public class RaceParticipationManager : MonoBehaviour
 
 
     void OnRecruited () {
+        _isRecruied = true;
         if(Recruited != null){ Recruited( _player, _replayerList ); }
     }
 

@@ -10,12 +10,18 @@ public class Trap : MonoBehaviour, IItem
     [SerializeField] private float _preTime = 1f;
     [SerializeField] private float _size = 2f;
     [SerializeField] private float _power = 2f;
+    private float _additionalSize;
     private float _additionalPreTime;
     private float _additionalPower;
 
     public int id
     {
         get { return 6; }
+    }
+
+    public void SetAdditionalSize(float additionalSize)
+    {
+        _additionalSize = additionalSize;
     }
 
     public void SetAdditionalPreTime(float additionalPreTime)
@@ -30,15 +36,16 @@ public class Trap : MonoBehaviour, IItem
 
     public void Use(PlayerManager player, List<IRaceParticipant> replayers)
     {
-        // The trap object stays where the player stands, off the player.
-        GameObject trapObject = gameObject;
-        trapObject.transform.parent = null;
+        // The dropped trap is an object of its own where the player stands, so destroying the item
+        // leaves it on the track.
+        GameObject trapObject = new GameObject("DroppedTrap");
+        trapObject.transform.localPosition = transform.position;
         DroppedTrapManager.AddTrap(trapObject);
         Debug.Log("Trap - Dropped");
 
         List<IRaceParticipant> racers = new List<IRaceParticipant>(replayers);
         racers.Add(player);
-        float size = _size;
+        float size = _size + _additionalSize;
         float power = _power + _additionalPower;
         DOVirtual.DelayedCall(_preTime + _additionalPreTime, () =>
         {

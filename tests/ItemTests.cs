@@ -135,8 +135,8 @@ public class ItemTests : SceneTest
         _items.DestroyItem();
 
         Assert.Equal(new[] { 3, -1 }, _destroyed);
-        Assert.False(shield);
-        Assert.False(boost);
+        Assert.False(shield.gameObject);
+        Assert.False(boost.gameObject);
     }
 
     [Fact]
@@ -152,7 +152,7 @@ public class ItemTests : SceneTest
         Run(0.2f);
         Assert.Equal(new[] { true, true, false, false, false }, Swooned());
         Assert.True(_player.IsSwoon());
-        Assert.Null(GameObject.Find("Trap"));
+        Assert.Null(GameObject.Find("DroppedTrap"));
     }
 
     [Fact]
@@ -177,7 +177,7 @@ public class ItemTests : SceneTest
         Get<RaceManager>("race").PrepareRace();
         Run(1.5f);
 
-        Assert.Null(GameObject.Find("Trap"));
+        Assert.Null(GameObject.Find("DroppedTrap"));
         Assert.DoesNotContain(true, Swooned());
     }
 }

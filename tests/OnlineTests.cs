@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -18,6 +19,7 @@ public class OnlineTests : SceneTest
     private readonly List<string> _requests = new List<string>();
     private string _answer;
     private int _recruited;
+    private readonly CultureInfo _culture = CultureInfo.CurrentCulture;
 
     public OnlineTests()
     {
@@ -126,11 +128,13 @@ public class OnlineTests : SceneTest
     }
 
     [Fact]
-    public void RecordingCarriesItsOwnRecord()
+    public void RecordingCarriesItsOwnRecordWhateverTheDecimalSeparator()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         List<ParticipantData> opponents = Recruit(Player("A", Recording(1, 5, 1, 0, 1, 0, 32, 87), 29450));
 
         Assert.Equal(32.087f, opponents[4].record);
+        Assert.All(opponents.Take(4), o => Assert.InRange(o.record, 31f, 36f));
     }
 
     [Fact]
@@ -160,7 +164,7 @@ public class OnlineTests : SceneTest
     }
 
     [Fact]
-    public void FailedRequestIsLoggedAndRecruitsNobody()
+    public void FailedRequestIsLoggedAndARetryRecruitsOnce()
     {
         _listener.Stop();
         for (int frame = 0; frame < 200 && !Output.Contains("Request failed"); frame++)
@@ -171,10 +175,16 @@ public class OnlineTests : SceneTest
 
         Assert.Contains("ServerMessenger - Request failed", Output);
         Assert.Equal(0, _recruited);
+
+        _listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+        Get<RaceParticipationManager>("participants").Recruit();
+        Assert.Equal(5, Recruit(Player("A"), Player("B"), Player("C")).Count);
     }
 
     public override void Dispose()
     {
+        CultureInfo.CurrentCulture = _culture;
         _listener.Close();
         base.Dispose();
     }

@@ -31,7 +31,7 @@ namespace UnityEngine
                 gameObject.transform.parent = null;
                 GameObject.all.Remove(gameObject);
             }
-            else
+            else if (obj is Component)
             {
                 Component component = (Component)obj;
                 component.gameObject.components.Remove(component);
