@@ -162,7 +162,7 @@ public class RaceParticipationManager : MonoBehaviour
             _participantDataList.Add(participantData);
 
 
-            GameObject replayerObj = Instantiate( _replayerPrefab ) as GameObject;
+            GameObject replayerObj = Instantiate( _replayerPrefab );
             replayerObj.transform.parent = this.transform.parent;
             replayerObj.transform.localPosition = Vector3.zero;
             _replayerList.Add(replayerObj.GetComponent<Replayer>());
@@ -238,7 +238,7 @@ public class RaceParticipationManager : MonoBehaviour
             participantData.posYList = yList.ToArray();
             _participantDataList.Add(participantData);
 
-            GameObject replayerObj = Instantiate( _replayerPrefab ) as GameObject;
+            GameObject replayerObj = Instantiate( _replayerPrefab );
             replayerObj.transform.parent = this.transform.parent;
             replayerObj.transform.localPosition = Vector3.zero;
             _replayerList.Add(replayerObj.GetComponent<Replayer>());
@@ -378,7 +378,7 @@ public class RaceParticipationManager : MonoBehaviour
             value += "\n nickName: " + participantData.nickname;
             value += "\n record: " + record.ToString();
 
-            GameObject replayerObj = Instantiate( _replayerPrefab ) as GameObject;
+            GameObject replayerObj = Instantiate( _replayerPrefab );
             replayerObj.transform.parent = this.transform.parent;
             replayerObj.transform.localPosition = Vector3.zero;
             _replayerList.Add(replayerObj.GetComponent<Replayer>());
@@ -471,7 +471,7 @@ public class RaceParticipationManager : MonoBehaviour
             value += "\n nickName: " + participantData.nickname;
             value += "\n record: " + record.ToString();
 
-            GameObject replayerObj = Instantiate( _replayerPrefab ) as GameObject;
+            GameObject replayerObj = Instantiate( _replayerPrefab );
             replayerObj.transform.parent = this.transform.parent;
             replayerObj.transform.localPosition = Vector3.zero;
             _replayerList.Add(replayerObj.GetComponent<Replayer>());
@@ -568,7 +568,7 @@ public class RaceParticipationManager : MonoBehaviour
                 nearestHashValue = hashList[i];
                 resultList.Add( hashList[i] );
             }else{
-                int value = -(int)hashList[i];
+                int value = -hashList[i];
                 for (int j = 0; j < value; j++)
                 {
                     resultList.Add( nearestHashValue );
