@@ -316,8 +316,7 @@ public class RaceParticipationManager : MonoBehaviour
         // added and all 3 are used. With 6 server players and rankingCount 1, only 6 - (7 - 5) = 4
         // are used.
         if(playerCount + rankingCount < 5){
-            int value = 5 - (playerCount + rankingCount);
-            comPlayerCount = value;
+            comPlayerCount = 5 - (playerCount + rankingCount);
             matchedPlayerCount = playerCount;
             AddComPlayers( comPlayerCount );
         }else if(playerCount + rankingCount > 5){
@@ -589,8 +588,7 @@ public class RaceParticipationManager : MonoBehaviour
             ClearParticipants();
         }
 
-        string stageId = RaceModeInfo.stageId;
-        _stageData = StageDataManager.instance.GetStageDataByID( stageId );
+        _stageData = StageDataManager.instance.GetStageDataByID( RaceModeInfo.stageId );
 
         // Record mode and single mode always use local data, and tutorial data takes precedence
         // over it.
